@@ -53,11 +53,11 @@ public class CameraScript : MonoBehaviour
         // left button.
         if (m2Held && !m1Held)
         {
-            mRotationX += Input.GetAxis("Mouse X") * sensX * Time.deltaTime;
-            mRotationY += Input.GetAxis("Mouse Y") * sensY * Time.deltaTime;
+            mRotationX = Input.GetAxis("Mouse X") * sensX * Time.deltaTime;
+            mRotationY = Input.GetAxis("Mouse Y") * sensY * Time.deltaTime;
 
-            // Rotation adds the accumulated total to the current angles every frame, so the turn
-            // speeds up the longer the button is held rather than tracking the mouse.
+            // Each frame adds only that frame's mouse motion to the current angles, so the view
+            // follows the mouse and stops with it.
             gameObject.transform.localEulerAngles = new Vector3(-mRotationY + transform.localEulerAngles.x, mRotationX +transform.localEulerAngles.y, 0);
 
         }

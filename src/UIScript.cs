@@ -103,6 +103,7 @@ public class UIScript : MonoBehaviour
             brainButton.enabled = true;
 
             resetButton.SetActive(false);
+            gameRunning = false;
             // The robot resets its own transform, actions and HUD; the colour buttons are turned
             // back on here.
             roboRef.Reset();
