@@ -35,13 +35,14 @@ namespace UnityEngine
         {
             List<Vector3> axes = new List<Vector3>();
             Vector3[] basis = { Vector3.right, Vector3.up, Vector3.forward };
+            Quaternion ra = a.transform.rotation, rb = b.transform.rotation;
             foreach (Vector3 u in basis)
             {
-                axes.Add(a.transform.rotation * u);
-                axes.Add(b.transform.rotation * u);
+                axes.Add(ra * u);
+                axes.Add(rb * u);
                 foreach (Vector3 v in basis)
                 {
-                    axes.Add(Vector3.Cross(a.transform.rotation * u, b.transform.rotation * v));
+                    axes.Add(Vector3.Cross(ra * u, rb * v));
                 }
             }
             foreach (Vector3 axis in axes)
@@ -199,8 +200,8 @@ namespace UnityEngine
         {
             foreach (Component c in to.gameObject.components.ToArray())
             {
-                MethodInfo m = c.GetType().GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, new[] { typeof(Collider) });
-                if (c is MonoBehaviour && m != null)
+                MethodInfo m = c is MonoBehaviour ? c.GetType().GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, new[] { typeof(Collider) }) : null;
+                if (m != null)
                 {
                     m.Invoke(c, new object[] { other });
                 }
