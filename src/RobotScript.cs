@@ -404,9 +404,20 @@ public class RobotScript : MonoBehaviour
         yellowActions.Clear();
         pinkActions.Clear();
         greyActions.Clear();
+        actionQueue.Clear();
 
         this.transform.position = startPosition;
         this.transform.rotation = startRotation;
+
+        // Only the standing model is shown again, whatever pose the robot was in.
+        normalRobo.SetActive(true);
+        grabLedgeRobo.SetActive(false);
+        startClimbingRobo.SetActive(false);
+        jumpingRobo.SetActive(false);
+        curlingRobo.SetActive(false);
+        unCurlingRobo.SetActive(false);
+        rollingRobo.SetActive(false);
+        endClimbingRobo.SetActive(false);
 
         // This state matches no branch in Update, so the robot stays idle until BeginRun.
         robotState = "awaiting instruction";

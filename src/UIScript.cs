@@ -83,6 +83,8 @@ public class UIScript : MonoBehaviour
             greenButton.GetComponent<Animator>().SetBool("open", false);
             pinkButton.GetComponent<Animator>().SetBool("open", false);
             yellowButton.GetComponent<Animator>().SetBool("open", false);
+            buttonAnim.SetBool("BrainClicked", false);
+            brainOpen = false;
 
             if (radialIsOpen)
             {

@@ -205,12 +205,14 @@ public class GameTests
     [Fact]
     public void ResetPutsEverythingBackAndStartRunsAgain()
     {
-        Scene scene = Play(Floor(0, 4) + "red 0 0.05 2\n", "BrainOpen", "RedButton", "LeftButton", "StartButton");
+        // Reset comes in the ball's turn, with Right still queued.
+        Scene scene = Play(Floor(0, 4) + "red 0 0.05 2\n", "BrainOpen", "RedButton", "CurlButton", "LeftButton", "RightButton", "StartButton");
         Until(scene, () => scene.robot.robotState == "turning left");
         scene.Frames(20);
         Assert.True(scene.Click("Reset"));
         At(scene, 0, 1.5f, 0);
         Assert.Equal(0, Heading(scene), 2);
+        Assert.Equal(new[] { "normalRobo" }, Scene.poses.Where(pose => ((GameObject)typeof(RobotScript).GetField(pose).GetValue(scene.robot)).activeSelf));
         Assert.Empty(scene.robot.redActions);
         Assert.Equal("", scene.hud.redText.GetComponent<Text>().text);
         Assert.Equal(new[] { true, true, false }, new[] { "StartButton", "BrainOpen", "Reset" }.Select(scene.Shown));
