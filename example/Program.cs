@@ -56,17 +56,12 @@ public static class Program
         }
     }
 
-    static GameObject Field(object script, string name)
-    {
-        return (GameObject)script.GetType().GetField(name).GetValue(script);
-    }
-
     static void Show(Scene scene)
     {
         string pose = "";
         foreach (string name in Scene.poses)
         {
-            pose += Field(scene.robot, name).activeSelf ? name + " " : "";
+            pose += Scene.Field(scene.robot, name).activeSelf ? name + " " : "";
         }
         Transform robot = scene.robot.transform;
         Console.WriteLine("robot at {0} heading {1:F0} state {2} pose {3}", robot.position, robot.eulerAngles.y, scene.robot.robotState, pose);
@@ -78,8 +73,8 @@ public static class Program
         string radial = "closed";
         foreach (string colour in Scene.colours)
         {
-            Console.WriteLine("  {0}: {1}", colour, Field(scene.hud, colour + "Text").GetComponent<Text>().text);
-            if (scene.ui.climbButton.GetComponent<Animator>().GetBool("open") && scene.ui.radialMenu.transform.localPosition.x == Field(scene.ui, colour + "Button").transform.localPosition.x)
+            Console.WriteLine("  {0}: {1}", colour, Scene.Field(scene.hud, colour + "Text").GetComponent<Text>().text);
+            if (scene.ui.climbButton.GetComponent<Animator>().GetBool("open") && scene.ui.radialMenu.transform.localPosition.x == Scene.Field(scene.ui, colour + "Button").transform.localPosition.x)
             {
                 radial = "at " + colour;
             }

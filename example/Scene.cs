@@ -22,6 +22,12 @@ public class Scene
     public static readonly string[] actions = { "Climb", "Jump", "Curl", "Uncurl", "Left", "Right" };
     public static readonly string[] poses = { "normalRobo", "grabLedgeRobo", "startClimbingRobo", "jumpingRobo", "curlingRobo", "unCurlingRobo", "rollingRobo", "endClimbingRobo" };
 
+    // The object that a script holds in the named field
+    public static GameObject Field(object script, string name)
+    {
+        return (GameObject)script.GetType().GetField(name).GetValue(script);
+    }
+
     // One object a line, KIND X Y Z giving its centre; a line that begins with # is a comment.
     public Scene(string course)
     {

@@ -212,7 +212,7 @@ public class GameTests
         Assert.True(scene.Click("Reset"));
         At(scene, 0, 1.5f, 0);
         Assert.Equal(0, Heading(scene), 2);
-        Assert.Equal(new[] { "normalRobo" }, Scene.poses.Where(pose => ((GameObject)typeof(RobotScript).GetField(pose).GetValue(scene.robot)).activeSelf));
+        Assert.Equal(new[] { "normalRobo" }, Scene.poses.Where(pose => Scene.Field(scene.robot, pose).activeSelf));
         Assert.Empty(scene.robot.redActions);
         Assert.Equal("", scene.hud.redText.GetComponent<Text>().text);
         Assert.Equal(new[] { true, true, false }, new[] { "StartButton", "BrainOpen", "Reset" }.Select(scene.Shown));
